@@ -168,6 +168,7 @@ public static class Player
     {
         var camera = Camera();
         var game = camera.AddComponent<GameController>();
+        camera.AddComponent<DataController>();
         var music = camera.AddComponent<AudioSource>();
         music.clip = new AudioClip { name = "music" };
         music.loop = true;
