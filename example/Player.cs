@@ -67,6 +67,7 @@ public static class Player
                 Input.held.Add(KeyCode.Escape);
                 Application.Frame();
                 Input.held.Remove(KeyCode.Escape);
+                Application.Frame();
                 break;
             case "level" when int.TryParse(argument, out int level) && level >= 0 && level < Application.levels.Count:
                 Application.LoadLevel(level);

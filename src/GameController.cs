@@ -527,7 +527,7 @@ public class GameController : MonoBehaviour
             this.spriteCamFlash.color = new Color(1, 1, 1, flashVal);
         }
 
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
             if (Chartboost.CBBinding.onBackPressed())
             {

@@ -99,7 +99,7 @@ public class MenuController : MonoBehaviour
             LeanTween.moveY(trDollCenter.gameObject, 0f, 0.6f);
         }
 
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
             Application.Quit();
             return;

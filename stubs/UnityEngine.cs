@@ -238,7 +238,8 @@ namespace UnityEngine
     public static class Input
     {
         public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        public static bool GetKey(KeyCode key) => held.Contains(key);
+        internal static readonly HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !heldLastFrame.Contains(key);
     }
 
     public static class Resources
@@ -286,8 +287,8 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
-        // One frame: game time moves on, Start then Update for active scripts, then coroutines, Invoke and Destroy
-        // that fall due; a level asked for loads at the end.
+        // One frame: game time moves on, Start then Update for active scripts, keys held are noted, then coroutines,
+        // Invoke and Destroy that fall due; a level asked for loads at the end.
         public static void Frame()
         {
             frameCount++;
@@ -300,6 +301,8 @@ namespace UnityEngine
             }
             foreach (var b in behaviours.Where(b => b.started && b.gameObject.activeInHierarchy && objects.Contains(b.gameObject)))
                 b.Call("Update");
+            Input.heldLastFrame.Clear();
+            Input.heldLastFrame.UnionWith(Input.held);
             foreach (var r in routines.Where(r => r.due <= Time.time && r.frame < frameCount).ToList())
             {
                 routines.Remove(r);

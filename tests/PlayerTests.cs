@@ -32,6 +32,15 @@ public class PlayerTests
         Application.objects.Select(o => o.GetComponent<tk2dBaseSprite>()).First(s => s?.spriteName == sprite);
     static int Glitters() => Application.objects.Count(o => o.name == "Glitter(Clone)");
 
+    static void HoldBack(int frames)
+    {
+        Input.held.Add(KeyCode.Escape);
+        for (int i = 0; i < frames; i++)
+            Application.Frame();
+        Input.held.Remove(KeyCode.Escape);
+        Application.Frame();
+    }
+
     [Fact]
     public void MenuOpensWithMovieThenChimeMusicAndDollsSlidingUp()
     {
@@ -128,6 +137,13 @@ public class PlayerTests
         Run("level 1", "back");
         Assert.Equal(1, Application.loadedLevel);
         Run("back");
+        Assert.Equal(0, Application.loadedLevel);
+        Assert.True(Application.isPlaying);
+        // Held over frames, the key still acts once: it closes the view, then leaves for the menu without quitting it.
+        Run("level 1", "tap MoreGames");
+        HoldBack(3);
+        Assert.Equal(1, Application.loadedLevel);
+        HoldBack(3);
         Assert.Equal(0, Application.loadedLevel);
         Assert.True(Application.isPlaying);
     }
