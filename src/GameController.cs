@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour
 
         int leftOver = 1;
         int btnCount = (int)eImageType.Total - leftOver;
-        bool oddButton = (btnCount % 2) == 0 ? false : true;
+        bool oddButton = (btnCount % 2) != 0;
 
         UnityEngine.Object prefButton = Resources.Load("ChangeButton");
         float ySpace = 1.25f;
@@ -126,7 +126,7 @@ public class GameController : MonoBehaviour
                 }
                 else
                 {
-                    trButtons[trButtons.Count - 1].transform.position = v3Start;
+                    trButtons[trButtons.Count - 1].position = v3Start;
                     v3Start.x = camOrthoX - 0.7f;
                     trButtonRefreash.position = v3Start;
                 }
@@ -286,8 +286,7 @@ public class GameController : MonoBehaviour
                 v3EffectPos.y = trEachGliterPos.position.y;
                 trEffect.position = v3EffectPos;
 
-                ParticleSystem pS = trEffect.GetComponentInChildren<ParticleSystem>();
-                listGlitterParticles.Add(pS);
+                listGlitterParticles.Add(trEffect.GetComponentInChildren<ParticleSystem>());
 
                 Destroy(trEffect.gameObject, 1.5f);
             }
@@ -296,10 +295,10 @@ public class GameController : MonoBehaviour
 
     public static Vector3 InitGameScreen()
     {
-        camOrthoX = (((float)Screen.width) * Camera.main.orthographicSize) / (float)Screen.height;
+        camOrthoX = Screen.width * Camera.main.orthographicSize / Screen.height;
 
         float[] ratios = { (3f / 4f), (2f / 3f) };
-        float realno = (float)(Screen.width) / (float)(Screen.height);
+        float realno = (float)Screen.width / Screen.height;
 
         Vector3 scrSize = new Vector3(2f * camOrthoX, 2f * Camera.main.orthographicSize, 1);
         if (Mathf.Abs(ratios[0] - realno) < Mathf.Abs(ratios[1] - realno))
@@ -446,7 +445,7 @@ public class GameController : MonoBehaviour
 
         savingPhoto = true;
         HideUI();
-        string imageName = "Japanese " + (int)(DateTime.Now.Ticks);
+        string imageName = "Japanese " + (int)DateTime.Now.Ticks;
         StartCoroutine(ScreenshotManager.Save(imageName, "DressUp", false));
         StartCoroutine(WaitForME(0.5f, "ScreenshotSaved"));
     }

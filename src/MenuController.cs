@@ -28,7 +28,7 @@ public class MenuController : MonoBehaviour
 
     void Awake()
     {
-        camOrthoX = (((float)Screen.width) * Camera.main.orthographicSize) / (float)Screen.height;
+        camOrthoX = Screen.width * Camera.main.orthographicSize / Screen.height;
         trButtonMoreGames.position = new Vector3(camOrthoX - trButtonMoreGames.GetComponentInChildren<tk2dSlicedSprite>().GetBounds().size.x/2f + 0.15f, trButtonMoreGames.position.y, trButtonMoreGames.position.z);
 
         Vector3 scrSize = GameController.InitGameScreen();
