@@ -298,14 +298,14 @@ public class GameController : MonoBehaviour
         camOrthoX = Screen.width * Camera.main.orthographicSize / Screen.height;
 
         float[] ratios = { (3f / 4f), (2f / 3f) };
-        float realno = (float)Screen.width / Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
 
         Vector3 scrSize = new Vector3(2f * camOrthoX, 2f * Camera.main.orthographicSize, 1);
-        if (Mathf.Abs(ratios[0] - realno) < Mathf.Abs(ratios[1] - realno))
+        if (Mathf.Abs(ratios[0] - screenRatio) < Mathf.Abs(ratios[1] - screenRatio))
         {
             indexImageSize = 2;
             ratioSelected = ratios[0];
-            if (realno > ratios[0])
+            if (screenRatio > ratios[0])
                 scrSize.y = scrSize.x / ratios[0];
         }
         else
@@ -317,7 +317,7 @@ public class GameController : MonoBehaviour
             ratioSelected = ratios[1];
         }
 
-        if (realno > ratioSelected)
+        if (screenRatio > ratioSelected)
             scrSize.y = scrSize.x / ratioSelected;
 
         return scrSize;
