@@ -64,9 +64,6 @@ public class DataController : MonoBehaviour
 		"dress-7",
 		"dress-8"
 	};
-	/// <summary>
-	/// The trailing comma after the last entry is allowed in C# and adds no element.
-	/// </summary>
 	public static string[] strEyes =
 	{
 		"eyes-1",
