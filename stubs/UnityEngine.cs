@@ -299,7 +299,7 @@ namespace UnityEngine
                 b.started = true;
                 b.Call("Start");
             }
-            foreach (var b in behaviours.Where(b => b.started && b.gameObject.activeInHierarchy && objects.Contains(b.gameObject)))
+            foreach (var b in behaviours.Where(b => b.started && b.gameObject.activeInHierarchy))
                 b.Call("Update");
             Input.heldLastFrame.Clear();
             Input.heldLastFrame.UnionWith(Input.held);
